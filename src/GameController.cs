@@ -163,18 +163,17 @@ public class GameController : MonoBehaviour
             // podium.
             player.score += 1000;
             imageGotOut.gameObject.SetActive(true);
-            // Slot 1 text is written before the sort; on timeout it shows the pre-sort first
-            // player's score, not necessarily the leader's.
             P1score.text = "Escaped";
         }
         else
         {
             expiredTime.gameObject.SetActive(true);
-            P1score.text = players[0].score.ToString();
         }
         // Descending by score; the four podium slots read indices 0 to 3 after this.
         players.Sort((x, y) => { return y.score.CompareTo(x.score); });
         P1.sprite = players[0].GetComponent<SpriteRenderer>().sprite;
+        // On timeout slot 1 shows the leader's score, read after the sort.
+        if (player == null) P1score.text = players[0].score.ToString();
         P2.sprite = players[1].GetComponent<SpriteRenderer>().sprite;
         P2score.text = players[1].score.ToString();
         P3.sprite = players[2].GetComponent<SpriteRenderer>().sprite;

@@ -76,6 +76,7 @@ public class MinigameRepeat : MonoBehaviour {
             }
             usingPlayer.gameObject.GetComponent<Player>().score += 100;
             tMultiplier = 1;
+            buttonCount = 0;
             start = false;
             anim = false;
         }
