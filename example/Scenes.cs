@@ -43,10 +43,9 @@ public static class Scenes
 
     static Image Picture(string name, GameObject parent, bool active = true)
     {
-        var picture = Make(name, parent);
-        picture.AddComponent<Image>();
-        picture.SetActive(active);
-        return picture.GetComponent<Image>();
+        var picture = Make(name, parent).AddComponent<Image>();
+        picture.gameObject.SetActive(active);
+        return picture;
     }
 
     static Text Label(string name, GameObject parent)
