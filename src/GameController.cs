@@ -266,18 +266,18 @@ public class GameController : MonoBehaviour
     }
     IEnumerator Slowed(Player player)
     {
-        player.GetComponent<PlayerController>().speed = 2.5f;
+        // The sign is kept, so an overlapping Inverted curse still flips back when it ends.
+        player.GetComponent<PlayerController>().speed = 2.5f * Mathf.Sign(player.GetComponent<PlayerController>().speed);
         player.slowMalus.SetActive(true);
         yield return new WaitForSeconds(5f);
         player.slowMalus.SetActive(false);
-        // Restores a fixed 5 rather than the previous speed.
-        player.GetComponent<PlayerController>().speed = 5f;
+        // Restores 5 rather than the previous speed, keeping the sign.
+        player.GetComponent<PlayerController>().speed = 5f * Mathf.Sign(player.GetComponent<PlayerController>().speed);
         yield return null;
     }
     IEnumerator Inverted(Player player)
     {
-        // Negating twice restores the sign, so an overlapping Slowed can leave the speed at minus
-        // 5 or 5 depending on order.
+        // Negating twice restores the sign.
         player.GetComponent<PlayerController>().speed *= -1;
         player.revertMalus.SetActive(true);
         yield return new WaitForSeconds(5f);

@@ -103,7 +103,9 @@ public class Player : MonoBehaviour
 
             // Shows the finished sprite for 1.5 seconds before swapping in the next objective.
             yield return new WaitForSeconds(1.5f);
-            // When the copy runs out, the slot keeps its finished sprite.
+            // Objectives already done outside the slots are skipped; when the copy runs out, the slot
+            // keeps its finished sprite.
+            while (nextObjectiveIndex < objectivesCopy.Count && !objectives.Contains(objectivesCopy[nextObjectiveIndex])) nextObjectiveIndex++;
             if (nextObjectiveIndex < objectivesCopy.Count)
             {
                 taskSpriteCheck(taskPlace, objectivesCopy[nextObjectiveIndex]);

@@ -22,6 +22,7 @@ public class PlayerController : MonoBehaviour
     GameObject minigameObject;
     public int controllerNumber;
     bool onStairs;
+    bool jumpPressed;
     Rigidbody2D rb2d;
     private void Awake()
     {
@@ -37,6 +38,8 @@ public class PlayerController : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        // Kept for the next FixedUpdate, which misses a press made in a frame without a physics step.
+        if (!minigameOn && Input.GetButtonDown(jump)) jumpPressed = true;
         if (minigameOn)
         {
             // Polls each frame until this player's flag on the minigame flips, then clears the
@@ -56,13 +59,14 @@ public class PlayerController : MonoBehaviour
         if (!minigameOn)
         {
             float xMovement = Input.GetAxis (horizontalAxis);
-            if (Input.GetButtonDown(jump) && isGrounded==true )
+            if (jumpPressed && isGrounded==true )
 			{
 				// Gravity is off while grounded, so it is turned back on before the jump impulse.
 				rb2d.gravityScale = 4;
 				isGrounded = false;
 				rb2d.AddForce (Vector2.up * jumpForce);	
 			} 
+			jumpPressed = false;
 				
 			// Velocity is set directly each step; a negative speed from the Inverted curse flips
 			// the controls.
@@ -93,6 +97,7 @@ public class PlayerController : MonoBehaviour
         if (collision.collider.tag == "Pavimento" || collision.collider.tag == "Stairs")
         {
             rb2d.gravityScale = 4;
+            isGrounded = false;
         }
         if (collision.collider.tag == "Stairs")
         {
@@ -129,7 +134,7 @@ public class PlayerController : MonoBehaviour
 
     private void OnTriggerStay2D(Collider2D collision)
     {
-        if (Input.GetButtonDown(use) && GetComponent<Player>().objectives.Contains(collision.gameObject))
+        if (Input.GetButtonDown(use) && GetComponent<Player>().objectives.Contains(collision.gameObject) && collision.GetComponent<IUsable>()!=null)
         {
             collision.GetComponent<IUsable>().UsageBehaviour(this);
             rb2d.velocity = new Vector2(0, 0);

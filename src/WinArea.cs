@@ -5,12 +5,13 @@ using UnityEngine;
 /// </summary>
 public class WinArea : MonoBehaviour {
     public GameController gameController;
+    bool ended;
     
    private void OnTriggerEnter2D(Collider2D collider)
     {
-        if (collider.tag=="Player")
+        if (collider.tag=="Player" && !ended)
         {
-            // Each further entry calls EndGame again and adds another escape bonus.
+            ended = true;
             gameController.EndGame(collider.GetComponent<Player>());
         }
     }

@@ -112,19 +112,22 @@ public class GameTests
         }
         Assert.Contains(Players(), p => p.objectives.Take(3).Any(o => o.name == "Doggo"));
 
-        var fourth = P(3);
-        var minigame = fourth.objectives.Take(3).Last(o => o.GetComponent<Usable>() != null);
-        var slot = Slots(fourth).Single(s => s.objective == minigame);
-        Play("P4@" + minigame.name + " Use4");
-        Until(() => !fourth.objectives.Contains(minigame));
+        var first = P(0);
+        var offSlot = first.objectivesCopy[3];
+        Play("P1@" + offSlot.name + " Use1");
+        Until(() => !first.objectives.Contains(offSlot));
+        var minigame = first.objectives.Take(3).Last(o => o.GetComponent<Usable>() != null);
+        var slot = Slots(first).Single(s => s.objective == minigame);
+        Play("P1@" + minigame.name + " Use1");
+        Until(() => !first.objectives.Contains(minigame));
         Assert.Same(minigame.GetComponent<Usable>().deadText, Shown(slot));
         Play("x70");
         Assert.Same(minigame.GetComponent<Usable>().deadText, Shown(slot));
         Assert.True(slot.isEnded);
         Play("x10");
         Assert.False(slot.isEnded);
-        Assert.Same(fourth.objectivesCopy[3], slot.objective);
-        Assert.Same(Text(fourth, fourth.objectivesCopy[3]), Shown(slot));
+        Assert.Same(first.objectivesCopy[4], slot.objective);
+        Assert.Same(Text(first, first.objectivesCopy[4]), Shown(slot));
     }
 
     [Fact]
@@ -134,16 +137,21 @@ public class GameTests
         var body = P(0).GetComponent<Rigidbody2D>();
         Play("Horizontal1=0.5");
         Assert.Equal(2.5f, body.velocity.x);
-        Play("Jump1");
+        Play("Jump1 x2");
         Assert.Equal(0, body.velocity.y);
         Play("P1@Floor");
         Assert.Equal(0, body.gravityScale);
+        Play("");
+        Play("Jump1 x2");
+        Assert.Equal(0, body.velocity.y);
+        Play("P1@Floor");
         Play("P1@Floor Jump1");
+        Play("P1@Floor");
         Assert.Equal(4, body.gravityScale);
         Assert.True(body.velocity.y > 0);
         float rising = body.velocity.y;
         Play("");
-        Play("Jump1");
+        Play("Jump1 x2");
         Assert.Equal(rising, body.velocity.y);
     }
 
@@ -173,6 +181,9 @@ public class GameTests
         var controller = player.GetComponent<PlayerController>();
         var body = player.GetComponent<Rigidbody2D>();
         var minigameUI = player.transform.Find("UI/MiniGameUI").gameObject;
+        Play("P1@Cup Use1");
+        Assert.False(controller.minigameOn);
+        Play("");
         Play("P1@Lamp Use1 Horizontal1=1");
         Play("Horizontal1=1 x10");
         Assert.True(minigameUI.activeSelf);
@@ -251,6 +262,13 @@ public class GameTests
                 Lasts(icon, 250, () => controller.speed == -5, () => controller.speed == 5);
         }
         Assert.Equal(4, seen.Count);
+
+        var free = P(1);
+        Play("P3@Lamp P4@Sink Use3 Use4");
+        for (int i = 0; i < 40 && !(free.slowMalus.activeSelf && free.revertMalus.activeSelf); i++) gameController.RandomCurse(earner);
+        Assert.True(free.slowMalus.activeSelf && free.revertMalus.activeSelf);
+        Until(() => !Cursed(free));
+        Assert.Equal(5, free.GetComponent<PlayerController>().speed);
     }
 
     static void Lasts(GameObject icon, int frames, Func<bool> during, Func<bool> after)
@@ -341,7 +359,7 @@ public class GameTests
         Join();
         P(3).score = 500;
         P(2).score = 300;
-        Play("P1@WinArea");
+        Play("P1@WinArea P2@WinArea");
         Assert.Equal(1000, P(0).score);
         Assert.True(gameController.imageGotOut.gameObject.activeInHierarchy);
         Assert.Equal(new[] { "Happy", "Disgust", "Sad", "Angry" }, Podium().Select(i => i.sprite.name));

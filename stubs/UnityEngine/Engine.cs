@@ -33,6 +33,14 @@ namespace UnityEngine
         public static float deltaTime { get { return 0.02f * timeScale; } }
     }
 
+    public static class Mathf
+    {
+        public static float Sign(float f)
+        {
+            return f >= 0 ? 1 : -1;
+        }
+    }
+
     public static class Random
     {
         static System.Random random = new System.Random();
