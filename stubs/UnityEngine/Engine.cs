@@ -1,5 +1,5 @@
-// Stand-in of the Unity engine, not the engine: input, time, randomness, resources, coroutine waits and
-// scene loading, as src/ calls them; the host sets what they read (see Host).
+// Stand-in of the Unity engine, not the engine: input, time, a sign, randomness, resources, coroutine
+// waits and scene loading, as src/ calls them; the host sets what they read (see Host).
 using System;
 using System.IO;
 
