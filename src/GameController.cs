@@ -79,16 +79,16 @@ public class GameController : MonoBehaviour
             {
                 // Each player draws from a fresh copy, so objectives never repeat for one player
                 // but may overlap between players.
-                List<GameObject> tempRooms = new List<GameObject>(objectives);
+                List<GameObject> tempObjectives = new List<GameObject>(objectives);
                 // Requires objectives to hold at least taskNumber entries, otherwise the pool
                 // empties and Random.Range(0, 0) indexes out of range.
                 do
                 {
-                    int temp = Random.Range(0, tempRooms.Count);
+                    int temp = Random.Range(0, tempObjectives.Count);
                        
                     // The doggo objective alone picks one of two drop areas at random, stored per
                     // player for PickableArea and the task sprite.
-                    if (tempRooms[temp].name == "Doggo")
+                    if (tempObjectives[temp].name == "Doggo")
                     {
                         if (Random.Range(0, 2) == 1)
                         {
@@ -100,13 +100,13 @@ public class GameController : MonoBehaviour
                         }
 
                     }
-                    print("TEMP--->" + tempRooms.Count);
+                    print("TEMP--->" + tempObjectives.Count);
                     print("Obj Number -->" + temp);
-                    item.objectives.Add(tempRooms[temp]);
+                    item.objectives.Add(tempObjectives[temp]);
                     // objectivesCopy keeps the full dealt order; Player walks it from index 3 to
                     // refill task slots as objectives are removed.
-                    item.objectivesCopy.Add(tempRooms[temp]);
-                    tempRooms.Remove(tempRooms[temp]);
+                    item.objectivesCopy.Add(tempObjectives[temp]);
+                    tempObjectives.Remove(tempObjectives[temp]);
 
                 } while (item.objectives.Count < taskNumber);
                 
