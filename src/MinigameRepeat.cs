@@ -43,7 +43,7 @@ public class MinigameRepeat : MonoBehaviour {
                     GetComponent<Animator>().SetBool("Animation", true);
                     anim = true;
                 }
-               miniGameUI = usingPlayer.transform.Find("UI/MiniGameUI").gameObject; ;
+               miniGameUI = usingPlayer.transform.Find("UI/MiniGameUI").gameObject;
                 miniGameUI.SetActive(true);
                 // Each press costs 1.25 times the frame's deltaTime, so mashing ends the bar
                 // sooner while counting presses.

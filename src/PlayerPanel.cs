@@ -22,8 +22,7 @@ public class PlayerPanel : MonoBehaviour {
         print(controller);
         print(controller);
         
-        Color newColor=Color.clear;
-        GetComponent<Image>().color = newColor;
+        GetComponent<Image>().color = Color.clear;
         // Always returns null; callers get no controller from it.
         return null;
     }
