@@ -1,6 +1,6 @@
 using UnityEngine;
 
-//per ogni oggetto che si potr√† raccogliere
+//per ogni oggetto che si potrà raccogliere
 
 public interface IPickable {
     /// <summary>
